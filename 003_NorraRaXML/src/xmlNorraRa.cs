@@ -275,7 +275,7 @@ namespace NorraRa.XML
             // Severity is either Error or Warning, so anything not an error is reported as a
             // warning.
             Messages += (e.Severity == XmlSeverityType.Error ? "Error" : "Warning")
-                        + String.Format("Line: {0}, Column: {1}]: {2}", e.Exception?.LineNumber, e.Exception?.LinePosition, e.Message) + Environment.NewLine;
+                        + String.Format("[Line: {0}, Column: {1}]: {2}", e.Exception?.LineNumber, e.Exception?.LinePosition, e.Message) + Environment.NewLine;
         }
     }
 }
