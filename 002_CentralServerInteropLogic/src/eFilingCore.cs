@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using CentralServer.Interop.Logic.eFiling;
 using CentralServer.Utils;
 using CentralServer.Utils.Hashing;
+using CentralServer.Utils.Logging;
 
 using Core = CentralServer.Utils.Base64Converter;
 
