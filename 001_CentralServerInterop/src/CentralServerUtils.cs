@@ -24,7 +24,7 @@ namespace CentralServer.Interop
     /// </summary>
     public static string EncryptString(string plainText)
     {
-      return null;
+      return Crypt.EncryptStringAES(plainText, Secret);
     }
 
     /// <summary>

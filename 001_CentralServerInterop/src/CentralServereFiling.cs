@@ -16,7 +16,7 @@ namespace CentralServer.Interop
     /// <summary>
     ///   Register a new citizen
     /// </summary>
-    /// <example>PRCloudCitizenRegistration(string pName, string pLastName, string pSecondLastName, string pSocialSecurity, string pHomeLine1, string pHomeLine2, string pHomeState, string pHomeCity, string pHomeZip5, string pHomeZip4, string pPostalLine1, string pPostalLine2, string pPostalCity, string pPostalState, string pPostalZip5, string pPostalZip4, string pPhone, string pFax, string pEmail, string pUserName, string pPassword, string pSoftwareVendorId, string pSoftwareVendorPassword, string pSoftwareCertificate, "0.00", false, "0.00", phttpURL, pFileName);</example>
+    /// <example>PRCloudCitizenRegistration(string pName, string pLastName, string pSecondLastName, string pSocialSecurity, string pHomeLine1, string pHomeLine2, string pHomeState, string pHomeCity, string pHomeZip5, string pHomeZip4, string pPostalLine1, string pPostalLine2, string pPostalCity, string pPostalState, string pPostalZip5, string pPostalZip4, string pPhone, string pFax, string pEmail, string pUserName, string pPassword, string pSoftwareVendorId, string pSoftwareVendorPassword, string pSoftwareCertificate, "0.00", false, "0.00", pSecurityQuestion, pSecurityQuestionAnswer, phttpURL, pFileName);</example>
     public static string PRCloudCitizenRegistration(string pName,
       string pLastName,
       string pSecondLastName,
@@ -44,12 +44,14 @@ namespace CentralServer.Interop
       string dTaxDetermined,
       bool bRefund,
       string dRefundAmount,
+      string pSecurityQuestion,
+      string pSecurityQuestionAnswer,
       string phttpURL,
       string pFileName)
     {
       // The many positional string arguments are easy to swap, as home and postal addresses use
       // different orders of city and state; keep each name paired with the same name in the call.
-      return eFilingCore.PRCloudCitizenRegistration(
+      return eFilingCore.BrataLorCitizenRegistration(
         pName,
         pLastName,
         pSecondLastName,
@@ -77,6 +79,8 @@ namespace CentralServer.Interop
         dTaxDetermined,
         bRefund,
         dRefundAmount,
+        pSecurityQuestion,
+        pSecurityQuestionAnswer,
         phttpURL,
         pFileName);
     }
@@ -112,12 +116,14 @@ namespace CentralServer.Interop
       string pSoftwareVendorId,
       string pSoftwareVendorPassword,
       string pSoftwareCertificate,
+      string pSecurityQuestion,
+      string pSecurityQuestionAnswer,
       string phttpURL,
       string pFileName)
     {
       // Same rule as the plain registration: arguments are passed by position, so their order must
       // stay aligned with eFilingCore.
-      return eFilingCore.PRCloudCitizenPINRegistration(
+      return eFilingCore.BrataLorCitizenPINRegistration(
         pUserType,
         pTaxPayerSSNo,
         pSpouseSSNo,
@@ -146,6 +152,8 @@ namespace CentralServer.Interop
         pSoftwareVendorId,
         pSoftwareVendorPassword,
         pSoftwareCertificate,
+        pSecurityQuestion,
+        pSecurityQuestionAnswer,
         phttpURL,
         pFileName);
     }
@@ -163,11 +171,12 @@ namespace CentralServer.Interop
       int taxyear,
       int Refund,
       int BalanceTaxDue,
-      int SoftwareId)
+      int SoftwareId,
+      string formType)
     {
       // Refund, BalanceTaxDue and taxyear are passed as whole numbers here, unlike registration,
       // which takes amounts as strings.
-      return eFilingCore.RecoverConfirmationNumber(phttpURL, pSoftwareVendorId, pSoftwareVendorPassword, pSoftwareCertificate, pSSN, pTaxPayerName, taxyear, Refund, BalanceTaxDue, SoftwareId);
+      return eFilingCore.RecoverConfirmationNumber(phttpURL, pSoftwareVendorId, pSoftwareVendorPassword, pSoftwareCertificate, pSSN, pTaxPayerName, taxyear, Refund, BalanceTaxDue, SoftwareId, formType);
     }
 
     /// <summary>
@@ -184,6 +193,7 @@ namespace CentralServer.Interop
     /// <param name="productCode">Product Code</param>
     /// <param name="filingPeriod">This should always be Q1</param>
     /// <param name="additionalSecurity">This should always be empty (for now)</param>
+    /// <param name="userCode">User code</param>
     /// <returns>Returns the bunch of codes that includes the information regarding the submission.</returns>
     public static string PRCProcessEFile(
       string licenseKey,
@@ -196,11 +206,12 @@ namespace CentralServer.Interop
       string userPassword,
       string productCode,
       string filingPeriod,
-      string additionalSecurity)
+      string additionalSecurity,
+      string userCode)
     {
       // The result is returned as the string the core gives back; the caller reads the submission
       // codes from it.
-      return eFilingCore.PRCProcessEFile(licenseKey, taxData, additionalData, formType, queueNeeded, printed, userId, userPassword, productCode, filingPeriod, additionalSecurity);
+      return eFilingCore.PRCProcessEFile(licenseKey, taxData, additionalData, formType, queueNeeded, printed, userId, userPassword, productCode, filingPeriod, additionalSecurity, userCode);
     }
 
     /// <summary>
@@ -212,7 +223,7 @@ namespace CentralServer.Interop
     public static string DequeueEFile(string licenseKey, long id)
     {
       // The id is the database id of the queued submission, not the EID used by the status calls.
-      return eFilingCore.DequeueEFile(licenseKey, id);
+      return eFilingCore.DequeueEFile(licenseKey, id.ToString());
     }
 
     /// <summary>

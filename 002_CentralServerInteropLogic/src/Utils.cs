@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Runtime.Serialization.Json;
 using System.ServiceModel;
 using System.Text;
+using System.Text.RegularExpressions;
 
 namespace CentralServer.Interop.Logic {
     public static class Utils {
@@ -49,6 +50,17 @@ namespace CentralServer.Interop.Logic {
                 new DataContractJsonSerializer(typeof(T)).WriteObject(stream, value);
                 return Encoding.UTF8.GetString(stream.ToArray());
             }
+        }
+
+        /// <summary>
+        /// The version of the assembly of that name.
+        /// </summary>
+        public static string GetVersion(string applicationName) {
+            return Assembly.Load(applicationName).GetName().Version.ToString();
+        }
+
+        public static bool ValidateRegex(string pattern, string value) {
+            return Regex.IsMatch(value, pattern);
         }
     }
 }

@@ -10,9 +10,14 @@ using CentralServer.Interop.Logic.eFiling;
 namespace CentralServerStub {
     public static class Program {
         public static readonly EFilingService EFiling = new EFilingService();
+        public static readonly InvoicingService Invoicing = new InvoicingService();
 
         public static ServiceHost[] Start() {
-            return new[] { Host<IeFilingWebservice>(EFiling) };
+            return new[] {
+                Host<IeFilingWebservice>(EFiling),
+                Host<ILicensingWebservice>(new LicensingService()),
+                Host<IInvoicingWebservice>(Invoicing)
+            };
         }
 
         private static ServiceHost Host<T>(object service) {
