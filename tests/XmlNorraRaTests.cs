@@ -7,13 +7,6 @@ namespace Tests
 {
   public class XmlNorraRaTests
   {
-    private static string Write(string text)
-    {
-      string path = Path.GetTempFileName();
-      File.WriteAllText(path, text);
-      return path;
-    }
-
     [Fact]
     public void FillXMLFormWritesEveryMode()
     {
@@ -35,7 +28,7 @@ namespace Tests
     [Fact]
     public void XMLtoStringReadsTheFieldOrEmpty()
     {
-      string file = Write("<Root><App><Name>Ana</Name></App></Root>");
+      string file = ServerFixture.WriteTemp("<Root><App><Name>Ana</Name></App></Root>");
       Assert.Equal("Ana", xmlNorraRa.XMLtoString("App", file, "Name"));
       Assert.Equal("", xmlNorraRa.XMLtoString("App", file, "Missing"));
     }
@@ -43,9 +36,9 @@ namespace Tests
     [Fact]
     public void XMLXSDValidateListsEachProblem()
     {
-      string xsd = Write("<xs:schema xmlns:xs=\"http://www.w3.org/2001/XMLSchema\"><xs:element name=\"Age\" type=\"xs:int\"/></xs:schema>");
-      Assert.Equal("", xmlNorraRa.XMLXSDValidate(xsd, Write("<Age>42</Age>")));
-      Assert.StartsWith("Error[Line: 1, Column: ", xmlNorraRa.XMLXSDValidate(xsd, Write("<Age>old</Age>")));
+      string xsd = ServerFixture.WriteTemp("<xs:schema xmlns:xs=\"http://www.w3.org/2001/XMLSchema\"><xs:element name=\"Age\" type=\"xs:int\"/></xs:schema>");
+      Assert.Equal("", xmlNorraRa.XMLXSDValidate(xsd, ServerFixture.WriteTemp("<Age>42</Age>")));
+      Assert.StartsWith("Error[Line: 1, Column: ", xmlNorraRa.XMLXSDValidate(xsd, ServerFixture.WriteTemp("<Age>old</Age>")));
     }
   }
 }
