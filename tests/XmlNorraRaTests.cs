@@ -39,6 +39,7 @@ namespace Tests
       string xsd = ServerFixture.WriteTemp("<xs:schema xmlns:xs=\"http://www.w3.org/2001/XMLSchema\"><xs:element name=\"Age\" type=\"xs:int\"/></xs:schema>");
       Assert.Equal("", xmlNorraRa.XMLXSDValidate(xsd, ServerFixture.WriteTemp("<Age>42</Age>")));
       Assert.StartsWith("Error[Line: 1, Column: ", xmlNorraRa.XMLXSDValidate(xsd, ServerFixture.WriteTemp("<Age>old</Age>")));
+      Assert.StartsWith("Error[Line: 1, Column: ", xmlNorraRa.XMLXSDValidate(xsd, ServerFixture.WriteTemp("<Age>42</Ag>")));
     }
   }
 }

@@ -263,10 +263,18 @@ namespace NorraRa.XML
             settings.ValidationEventHandler += new ValidationEventHandler(ValidationEventHandler);
 
             // Reading to the end is what drives validation; each problem is collected by the
-            // handler instead of throwing.
+            // handler, and a file that is not well-formed is collected as an error, instead of
+            // throwing.
             using (XmlReader reader = XmlReader.Create(XMLFile, settings))
             {
-                while (reader.Read());
+                try
+                {
+                    while (reader.Read());
+                }
+                catch (XmlException ex)
+                {
+                    Messages += "Error" + String.Format("[Line: {0}, Column: {1}]: {2}", ex.LineNumber, ex.LinePosition, ex.Message) + Environment.NewLine;
+                }
             }
         }
 
