@@ -248,9 +248,7 @@ namespace CentralServer.Interop
     /// <param name="filingPeriod">This should always be Q1</param>
     public static string GetEFileStatus(string licenseKey, string eid, string form, string filingPeriod)
     {
-      // Forwards to the core method spelled GetEEileStatus; that name must be kept as it is
-      // called.
-      return eFilingCore.GetEEileStatus(licenseKey, eid, form, filingPeriod);
+      return eFilingCore.GetEFileStatus(licenseKey, eid, form, filingPeriod);
     }
 
     /// <summary>
@@ -260,7 +258,7 @@ namespace CentralServer.Interop
     {
       // maxIdString is handed on as text without parsing here, so any checking of it is left to
       // the core.
-      return eFilingCore.GetEEileStatuses(licenseKey, product, form, maxIdString);
+      return eFilingCore.GetEFileStatuses(licenseKey, product, form, maxIdString);
     }
     #endregion
   }

@@ -7,8 +7,6 @@ using CentralServer.Utils;
 using CentralServer.Utils.Hashing;
 using CentralServer.Utils.Logging;
 
-using Core = CentralServer.Utils.Base64Converter;
-
 namespace CentralServer.Interop.Logic {
     public static class eFilingCore {
         /// <summary>
@@ -149,7 +147,7 @@ namespace CentralServer.Interop.Logic {
                     response.ResponseCode == "0"
                     ? string.Format("{0}@{1}", response.ReceiptNumber, Utils.ChangeDateTimeFormat(response.ResponseMessage))
                     : !string.IsNullOrEmpty(response.ResponseCode)
-                      ? string.Format("{0}", response.ResponseCode)
+                      ? response.ResponseCode
                       : strReceiptNumber;
             } catch (Exception errorException) {
                 // Errors are only logged here, with no dialog, and the method returns "--".
@@ -181,7 +179,7 @@ namespace CentralServer.Interop.Logic {
                 }
 
                 // Encode the file information
-                var sEncodedBase64FileData = Core.To(sFileData);
+                var sEncodedBase64FileData = Base64Converter.To(sFileData);
 
                 var fields = new EFileV2 {
                     LicenseKey = productCode.ToLower().StartsWith("m-") 
@@ -284,7 +282,7 @@ namespace CentralServer.Interop.Logic {
             }
         }
 
-        public static string GetEEileStatus(string licenseKey, string eid, string form, string filingPeriod) {
+        public static string GetEFileStatus(string licenseKey, string eid, string form, string filingPeriod) {
             try {
                 var eFilingWebservice = Utils.CreateClient<IeFilingWebservice>();
                 var request = new EFileStatusFiltered {
@@ -305,25 +303,25 @@ namespace CentralServer.Interop.Logic {
             }
         }
 
-        public static string GetEEileStatuses(string licenseKey, string product, string form, string maxIdString) {
+        public static string GetEFileStatuses(string licenseKey, string product, string form, string maxIdString) {
             try {
                 var maxId = Convert.ToInt64(maxIdString);
                 
                 var eFilingWebservice = Utils.CreateClient<IeFilingWebservice>();
                 var result = eFilingWebservice.GetEFileStatuses(licenseKey, product, form, maxId);
                 
-                var eFileStatutes = string.Empty;
+                var eFileStatuses = string.Empty;
 
                 if (result != null) {
                     foreach (var eFile in result.EFiles) {
                         // Records are joined with '|' and each record has eight '@'-separated
                         // fields, so none of the values should contain either character.
-                        eFileStatutes = string.IsNullOrEmpty(eFileStatutes)
+                        eFileStatuses = string.IsNullOrEmpty(eFileStatuses)
                                             ? string.Format(
                                                 "{0}@{1}@{2}@{3}@{4}@{5}@{6}@{7}", eFile.Id, eFile.Status,
                                                 eFile.ErrorMessage,
                                                 eFile.ConfirmationNumber, Utils.ChangeDateTimeFormat(eFile.SubmittedDate.ToString()),Utils.ChangeDateTimeFormat(eFile.LastUpdate.ToString()), eFile.GovernmentId, eFile.FilingPeriod)
-                                            : eFileStatutes +
+                                            : eFileStatuses +
                                               string.Format("|{0}@{1}@{2}@{3}@{4}@{5}@{6}@{7}", eFile.Id, eFile.Status,
                                                             eFile.ErrorMessage,
                                                             eFile.ConfirmationNumber,
@@ -333,7 +331,7 @@ namespace CentralServer.Interop.Logic {
                     // The first field before '|' is the id to pass as maxIdString next time. When
                     // the server reports MaxId 0, the caller's own maxId is echoed back with no
                     // records, so polling resumes from the same point.
-                    return result.MaxId != 0 ? (result.MaxId + "|" + eFileStatutes) : (maxId + "|");
+                    return result.MaxId != 0 ? (result.MaxId + "|" + eFileStatuses) : (maxId + "|");
                 }
                 // A null result is treated as "no new records" and returns the caller's maxId
                 // unchanged.
@@ -374,14 +372,14 @@ namespace CentralServer.Interop.Logic {
                     return "1|";
                 }
                 
-                var a = new ExportedData();
+                var exportedData = new ExportedData();
                 // A blank path uploads empty data instead of reading a file.
                 if (string.IsNullOrWhiteSpace(formData)) {
-                    a.Data = string.Empty;
+                    exportedData.Data = string.Empty;
                 } else {
-                    a.Data = System.IO.File.ReadAllText( formData );
+                    exportedData.Data = System.IO.File.ReadAllText( formData );
                 }
-                var source = Utils.ToJson<ExportedData>(a);
+                var source = Utils.ToJson<ExportedData>(exportedData);
                 var sFileData = Base64Converter.To(source);
                 var formHash = Hash.Compute(sFileData, HashType.SHA512);
 
