@@ -34,8 +34,7 @@ namespace CentralServer.Interop
     {
       // The key used for decryption is the fixed Secret constant, so any text decrypted here must
       // have been encrypted with the same key.
-      string privateKey = Crypt.DecryptStringAES(encryptedText, Secret);
-      return privateKey;
+      return Crypt.DecryptStringAES(encryptedText, Secret);
     }
 
     /// <summary>

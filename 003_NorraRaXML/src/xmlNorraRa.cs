@@ -214,9 +214,8 @@ namespace NorraRa.XML
             }
         }
 
-        public static string XMLtoString(string appName, string _filename, string field)
+        public static string XMLtoString(string appName, string filename, string field)
         {
-            string filename = _filename;
             try
             {
                 XmlDocument doc = new XmlDocument();
@@ -226,8 +225,7 @@ namespace NorraRa.XML
                 doc.Load(filename);
                 // Reads field under the appName child of the root; a missing field gives "", but a
                 // missing appName element throws and lands in the catch.
-                string builder = doc.DocumentElement[appName][field]?.InnerText??"";
-                return builder;
+                return doc.DocumentElement[appName][field]?.InnerText??"";
             }
             catch
                 (Exception ex)
@@ -244,10 +242,7 @@ namespace NorraRa.XML
 
         public static string XMLXSDValidate(string XSDFile, string XMLFile)
         {
-            string previousMessage = "";
-            XMLValidator Validator = new XMLValidator(XSDFile, XMLFile);
-            previousMessage = Validator.Messages;
-            return previousMessage;
+            return new XMLValidator(XSDFile, XMLFile).Messages;
         }
 
     }
